@@ -166,14 +166,11 @@ namespace GumNotesOLConnector
         /// </summary>
         private void adxOutlookEvents_ExplorerSelectionChange(object sender, object explorer)
         {
-            string names = "";
-
             try {
                 Outlook.Explorer ex = explorer as Outlook.Explorer;
 
                 Outlook.Selection sel = ex.Selection;
-                int count = sel.Count;
-                if (count == 1) {
+                if (sel.Count == 1) {
                     // Outlook selection collections are 1-based, so Item(1) is the only item.
                     ApplicationBaseCaller.CallingApp(sel.Item(1));
                 }
@@ -270,7 +267,6 @@ namespace GumNotesOLConnector
             string uncPath;
 
             try {
-                ShareCollection shares = ShareCollection.LocalShares;
                 uncPath = ShareCollection.PathToUnc(path);
             } catch (Exception) {
                 uncPath = "";
