@@ -8,7 +8,7 @@ using Microsoft.Win32;
 
 namespace Melridor {
     /// <summary>
-    /// Shares as Windows keeps them in the registry: a value a share holding Path=... and Type=....
+    /// Shares as Windows keeps them in the registry: one value a share, holding Path=... and Type=....
     /// </summary>
     public class ShareCollection {
         private readonly List<Tuple<string, string, ShareType>> shares = new List<Tuple<string, string, ShareType>>();
